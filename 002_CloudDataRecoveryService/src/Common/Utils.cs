@@ -1,9 +1,10 @@
 using CloudDataRecoveryService.Common;
 using CloudDataRecoveryService.Helpers;
 using CloudDataRecoveryService.Models;
-using Garverio.Core.Extensions;
 using Garverio.Core.Helpers;
 using Serilog;
+using SharpCompress.Archives;
+using SharpCompress.Writers;
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
@@ -47,6 +48,23 @@ namespace CloudDataRecoveryService.Common
 
 			return prefixDownload;
 
+		}
+
+		/// <summary>
+		/// Prossimo backup secondo la schedulazione, dopo NextBackupDateTimeUtc se c'è: null se sospeso.
+		/// </summary>
+		public static DateTime? GetNextBackupDateTimeUtc(ApplicationItem item)
+		{
+			int daysInterval = Constants.GetBackupDaysInterval()[Constants.GetCbxBackupTypeDatasource.First(x => x.Text == item.BackupType).Value];
+			if (daysInterval == 0)
+				return null;
+
+			DateTime next = item.NextBackupDateTimeUtc?.ToLocalTime()
+				?? DateTime.Today.AddHours(item.BackupTime).AddDays(daysInterval > 1 ? (item.BackupDayOfWeek - (int)DateTime.Today.DayOfWeek + 7) % 7 : 0);
+			while (next <= DateTime.Now)
+				next = next.AddDays(daysInterval);
+
+			return next.ToUniversalTime();
 		}
 
 		public static ApiResponseLicense GetLicenseData(string licenseNumber)
@@ -206,7 +224,7 @@ namespace CloudDataRecoveryService.Common
 		public static void Compress(string fileName, IEnumerable<string> files)
 		{
 			using (var stream = System.IO.File.OpenWrite(fileName))
-			using (var writer = SharpCompress.Writers.WriterFactory.Open(stream, SharpCompress.Common.ArchiveType.Zip, SharpCompress.Common.CompressionType.GZip))
+			using (var writer = SharpCompress.Writers.WriterFactory.Open(stream, SharpCompress.Common.ArchiveType.Zip, SharpCompress.Common.CompressionType.Deflate))
 			foreach (var file in files)
 			{
 				writer.Write(Path.GetFileName(file), file);

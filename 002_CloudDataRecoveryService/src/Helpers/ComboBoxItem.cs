@@ -1,0 +1,8 @@
+namespace CloudDataRecoveryService.Helpers
+{
+	public class ComboBoxItem
+	{
+		public string Text { get; set; }
+		public int Value { get; set; }
+	}
+}

@@ -1,0 +1,7 @@
+namespace CloudDataRecoveryService.Helpers
+{
+	public class Token
+	{
+		public string access_token { get; set; }
+	}
+}

@@ -1,0 +1,96 @@
+using CloudDataRecoveryService.Helpers;
+using CloudDataRecoveryService.Models;
+using System;
+using System.Collections.Generic;
+using System.Configuration;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace CloudDataRecovery.Tests
+{
+    static class TestHelper
+    {
+        public static readonly string HubFolder = ConfigurationManager.AppSettings["HubFolder"];
+
+        /// <summary>
+        /// A new local database with the given programs, a working folder of its own and Firebird on localhost.
+        /// </summary>
+        public static LocalDatabaseModel ResetLocalDatabase(params ApplicationItem[] applications)
+        {
+            string workingSpaceDirectory = Path.Combine(Path.GetTempPath(), "cdr-work-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(workingSpaceDirectory);
+            File.Delete(LocalDatabase.LocalDatabaseFilename);
+
+            var model = LocalDatabase.Get();
+            model.ApiKey = "test-api-key";
+            model.WorkingSpaceDirectory = workingSpaceDirectory;
+            model.FirebirdConfiguration.Host = "localhost";
+            model.Applications.AddRange(applications);
+            LocalDatabase.Set(model);
+            return model;
+        }
+
+        public static T Field<T>(object target, string name)
+        {
+            return (T)target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(target);
+        }
+
+        public static object Invoke(object target, string name, params object[] args)
+        {
+            return target.GetType().GetMethod(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).Invoke(target, args);
+        }
+
+        /// <summary>
+        /// Pumps the window messages until the condition holds (at most two minutes).
+        /// </summary>
+        public static void WaitFor(Func<bool> condition)
+        {
+            var stopwatch = Stopwatch.StartNew();
+            while (!condition())
+            {
+                Assert.True(stopwatch.Elapsed < TimeSpan.FromMinutes(2), "Timed out");
+                Application.DoEvents();
+                System.Threading.Thread.Sleep(50);
+            }
+        }
+
+        public static void Chmod(string mode, string fileName)
+        {
+            Process.Start("chmod", $"{mode} \"{fileName}\"").WaitForExit();
+        }
+
+        /// <summary>
+        /// Answers every message box shown on this thread, and keeps their texts.
+        /// </summary>
+        public sealed class MessageBoxAnswerer : IDisposable
+        {
+            public readonly List<string> Texts = new List<string>();
+            private readonly Timer timer = new Timer() { Interval = 100 };
+            private readonly HashSet<Form> answered = new HashSet<Form>();
+
+            public MessageBoxAnswerer(DialogResult answer)
+            {
+                timer.Tick += (sender, e) =>
+                {
+                    foreach (var box in Application.OpenForms.Cast<Form>().Where(x => x.GetType().Name == "MessageBoxForm" && answered.Add(x)).ToList())
+                    {
+                        Texts.Add(Convert.ToString(box.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(box)));
+                        box.DialogResult = answer;
+                    }
+                };
+                timer.Start();
+            }
+
+            public void Dispose()
+            {
+                timer.Dispose();
+            }
+        }
+    }
+}
