@@ -19,7 +19,7 @@ namespace CloudDataRecovery.Tests
         public static readonly string HubFolder = ConfigurationManager.AppSettings["HubFolder"];
 
         /// <summary>
-        /// A new local database with the given programs, a working folder of its own and Firebird on localhost.
+        /// A new local database with the given programs, a working folder of its own and Firebird 3.0 on localhost.
         /// </summary>
         public static LocalDatabaseModel ResetLocalDatabase(params ApplicationItem[] applications)
         {
@@ -31,6 +31,9 @@ namespace CloudDataRecovery.Tests
             model.ApiKey = "test-api-key";
             model.WorkingSpaceDirectory = workingSpaceDirectory;
             model.FirebirdConfiguration.Host = "localhost";
+            // Stored, so that frmMain's start does not look the version up and save it later, over a newer test's file.
+            model.FirebirdConfiguration.FBMajorVersion = "3";
+            model.FirebirdConfiguration.FBMinorVersion = "0";
             model.Applications.AddRange(applications);
             LocalDatabase.Set(model);
             return model;
