@@ -362,6 +362,9 @@ namespace CloudDataRecovery
                 // written. initializeGUI then runs again so the programs tab can appear.
                 validateSettings();
                 saveSettings();
+                // Focus leaves the settings page first: under Mono, removing the tab page that holds
+                // the focused button hides the whole form.
+                tabsControl.Focus();
                 initializeGUI();
                 MessageBox.Show($"Impostazioni aggiornate.\r\n{LocalDatabase.LocalDatabaseFilename}", "Info", MessageBoxButtons.OK, MessageBoxIcon.Information);
             }

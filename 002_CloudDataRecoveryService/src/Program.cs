@@ -1,5 +1,4 @@
 using Serilog;
-using System;
 using System.IO;
 using System.ServiceProcess;
 
@@ -10,7 +9,7 @@ namespace CloudDataRecoveryService
 		static void Main()
 		{
 			Log.Logger = new LoggerConfiguration()
-				.WriteTo.File(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Logs", "CloudDataRecoveryService.log"), rollingInterval: RollingInterval.Day)
+				.WriteTo.File(Path.Combine(Path.GetDirectoryName(typeof(Program).Assembly.Location), "Logs", "CloudDataRecoveryService.log"), rollingInterval: RollingInterval.Day)
 				.CreateLogger();
 
 			ServiceBase.Run(new BackupSchedulerService());

@@ -56,6 +56,8 @@ namespace CloudDataRecovery.Tests
             using (var boxes = new TestHelper.MessageBoxAnswerer(DialogResult.OK))
             using (var frm = new frmMain())
             {
+                frm.Show();
+                TestHelper.Field<Button>(frm, "btnUpdateSettings").Focus();
                 TestHelper.Field<TextBox>(frm, "txtFirebirdHost").Text = "localhost";
                 TestHelper.Field<TextBox>(frm, "txtWorkingSpaceDirectory").Text = workingSpaceDirectory;
                 TestHelper.Invoke(frm, "btnUpdateSettings_Click", null, EventArgs.Empty);
@@ -71,6 +73,7 @@ namespace CloudDataRecovery.Tests
                 TestHelper.Invoke(frm, "btnUpdateSettings_Click", null, EventArgs.Empty);
                 Assert.StartsWith("Impostazioni aggiornate.", boxes.Texts.Last());
                 Assert.Equal(new[] { "Programmi", "Impostazioni" }, tabs(frm));
+                Assert.True(frm.Visible);
                 TestHelper.WaitFor(() => LocalDatabase.Get().FirebirdConfiguration.FBMajorVersion != null);
             }
 
