@@ -76,6 +76,7 @@ namespace CloudDataRecovery
             this.MinimizeBox = false;
             this.Name = "frmDeleteBackups";
             this.StartPosition = System.Windows.Forms.FormStartPosition.CenterParent;
+            this.Load += new System.EventHandler(this.frmDeleteBackups_Load);
             this.Text = "Elimina backup";
             ((System.ComponentModel.ISupportInitialize)(this.gvBackups)).EndInit();
             this.ResumeLayout(false);

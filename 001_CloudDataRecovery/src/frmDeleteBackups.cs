@@ -17,6 +17,10 @@ namespace CloudDataRecovery
 
             this.licenseNumber = licenseNumber;
             Text += " - " + licenseNumber;
+        }
+
+        private void frmDeleteBackups_Load(object sender, EventArgs e)
+        {
             frmRecoveryDatabase.BindYears(cbxYear);
         }
 

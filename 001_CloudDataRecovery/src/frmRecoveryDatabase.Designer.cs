@@ -85,6 +85,7 @@ namespace CloudDataRecovery
             this.MinimizeBox = false;
             this.Name = "frmRecoveryDatabase";
             this.StartPosition = System.Windows.Forms.FormStartPosition.CenterParent;
+            this.Load += new System.EventHandler(this.frmRecoveryDatabase_Load);
             this.Text = "Ripristino database";
             ((System.ComponentModel.ISupportInitialize)(this.gvBackups)).EndInit();
             this.ResumeLayout(false);

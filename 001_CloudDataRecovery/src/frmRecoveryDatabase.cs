@@ -18,6 +18,10 @@ namespace CloudDataRecovery
 
             this.licenseNumber = licenseNumber;
             Text += " - " + licenseNumber;
+        }
+
+        private void frmRecoveryDatabase_Load(object sender, EventArgs e)
+        {
             BindYears(cbxYear);
         }
 

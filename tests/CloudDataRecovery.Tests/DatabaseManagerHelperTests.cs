@@ -86,6 +86,7 @@ namespace CloudDataRecovery.Tests
             using (var frm = new frmRecoveryDatabase(licenseNumber))
             using (new TestHelper.MessageBoxAnswerer(DialogResult.Yes))
             {
+                frm.Show();
                 var gvBackups = TestHelper.Field<DataGridView>(frm, "gvBackups");
                 gvBackups.ClearSelection();
                 gvBackups.Rows.Cast<DataGridViewRow>().Single(x => ((CloudDataRecoveryBackup)x.DataBoundItem).Level == 1).Selected = true;

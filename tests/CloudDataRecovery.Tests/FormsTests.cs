@@ -117,7 +117,9 @@ namespace CloudDataRecovery.Tests
             using (var frm = new frmDeleteBackups(licenseNumber))
             using (var boxes = new TestHelper.MessageBoxAnswerer(DialogResult.Yes))
             {
+                frm.Show();
                 var gvBackups = TestHelper.Field<DataGridView>(frm, "gvBackups");
+                Assert.Equal(new[] { "Data backup (UTC)", "Livello", "Dimensione (KB)" }, gvBackups.Columns.Cast<DataGridViewColumn>().Where(x => x.Visible).Select(x => x.HeaderText));
                 Assert.Equal(2, gvBackups.Rows.Count);
 
                 gvBackups.ClearSelection();
