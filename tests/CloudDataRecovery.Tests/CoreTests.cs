@@ -37,13 +37,6 @@ namespace CloudDataRecovery.Tests
             public int Rooms { get; set; }
         }
 
-        private static string tempDirectory()
-        {
-            string directory = Path.Combine(Path.GetTempPath(), "cdr-core-" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(directory);
-            return directory;
-        }
-
         /// <summary>
         /// A self-signed certificate with its key pair.
         /// </summary>
@@ -79,7 +72,7 @@ namespace CloudDataRecovery.Tests
             var ex = Assert.Throws<Exception>(() => PKZip.ExtractTextContentFromFile("customUI2.xml", new MemoryStream(zip)));
             Assert.Equal("[Error001] Il file selezionato con i dati selezionati non è stato trovato (es. customUI1.xml).", ex.Message);
 
-            string directory = tempDirectory();
+            string directory = TestHelper.NewDirectory();
             File.WriteAllText(Path.Combine(directory, "a.txt"), "uno");
             File.WriteAllText(Path.Combine(directory, "b.txt"), "due");
             PKZip.CompressFiles(Path.Combine(directory, "ab.zip"), new[] { Path.Combine(directory, "a.txt"), Path.Combine(directory, "b.txt") });
@@ -142,7 +135,7 @@ namespace CloudDataRecovery.Tests
             string cipher = Garverio.Core.Cryptography.RSA.RSAEncrypt(pfx, "segreto", "testo in chiaro");
             Assert.Equal("testo in chiaro", Encoding.Unicode.GetString(Convert.FromBase64String(Garverio.Core.Cryptography.RSA.RSADecrypt(pfx, "segreto", cipher))));
 
-            string certificateFileName = Path.Combine(tempDirectory(), "prova.cer");
+            string certificateFileName = Path.Combine(TestHelper.NewDirectory(), "prova.cer");
             File.WriteAllBytes(certificateFileName, cert.GetEncoded());
             var rsa = new Garverio.Core.Cryptography.RSA(certificateFileName);
             var privateKey = new System.Security.Cryptography.X509Certificates.X509Certificate2(pfx, "segreto", System.Security.Cryptography.X509Certificates.X509KeyStorageFlags.Exportable).PrivateKey;
@@ -181,7 +174,7 @@ namespace CloudDataRecovery.Tests
         [Fact]
         public void DatabaseManager_ReadsTheUpdateList()
         {
-            string fileName = Path.Combine(tempDirectory(), "update.xml");
+            string fileName = Path.Combine(TestHelper.NewDirectory(), "update.xml");
             var manager = new DatabaseManager(new DatabaseManagerParams() { UpdateFilePathName = fileName });
             Assert.Empty(manager.GetDbVersionUpdateList());
 

@@ -51,7 +51,7 @@ namespace CloudDataRecovery.Tests
         public void SaveSettings_RefusesAnEmptyFieldAndAFolderThatCannotBeWritten_ThenSavesAndStoresTheFirebirdVersion()
         {
             File.Delete(LocalDatabase.LocalDatabaseFilename);
-            string workingSpaceDirectory = Path.Combine(Path.GetTempPath(), "cdr-work-" + Guid.NewGuid().ToString("N"));
+            string workingSpaceDirectory = Path.Combine(TestHelper.NewDirectory(), "lavoro");
 
             using (var boxes = new TestHelper.MessageBoxAnswerer(DialogResult.OK))
             using (var frm = new frmMain())

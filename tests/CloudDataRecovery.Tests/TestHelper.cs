@@ -19,12 +19,19 @@ namespace CloudDataRecovery.Tests
         public static readonly string HubFolder = ConfigurationManager.AppSettings["HubFolder"];
 
         /// <summary>
+        /// A new folder beside the local database, which the test command clears.
+        /// </summary>
+        public static string NewDirectory()
+        {
+            return Directory.CreateDirectory(Path.Combine(Path.GetDirectoryName(LocalDatabase.LocalDatabaseFilename), Guid.NewGuid().ToString("N"))).FullName;
+        }
+
+        /// <summary>
         /// A new local database with the given programs, a working folder of its own and Firebird 3.0 on localhost.
         /// </summary>
         public static LocalDatabaseModel ResetLocalDatabase(params ApplicationItem[] applications)
         {
-            string workingSpaceDirectory = Path.Combine(Path.GetTempPath(), "cdr-work-" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(workingSpaceDirectory);
+            string workingSpaceDirectory = NewDirectory();
             File.Delete(LocalDatabase.LocalDatabaseFilename);
 
             var model = LocalDatabase.Get();
