@@ -12,8 +12,9 @@ fi
 
 mkdir -p /run/firebird3.0
 chown firebird:firebird /run/firebird3.0
-pgrep -x firebird >/dev/null || su -s /bin/sh firebird -c "/usr/sbin/fbguard -daemon -forever"
-pgrep -x Xvfb >/dev/null || (Xvfb :99 -screen 0 1280x1024x24 >/dev/null 2>&1 &)
+# -r leaves out the zombies that killed servers may leave behind
+pgrep -x -r R,S,D firebird >/dev/null || su -s /bin/sh firebird -c "/usr/sbin/fbguard -daemon -forever"
+pgrep -x -r R,S,D Xvfb >/dev/null || (Xvfb :99 -nolock -screen 0 1280x1024x24 >/dev/null 2>&1 &)
 timeout 60 bash -c 'until (echo > /dev/tcp/127.0.0.1/3050) 2>/dev/null && [ -e /tmp/.X11-unix/X99 ]; do sleep 1; done'
 
 dotnet build CloudDataRecovery.slnx
