@@ -82,20 +82,23 @@ namespace CloudDataRecovery.Tests
             Assert.Equal(new[] { 0, 1 }, backups.Select(x => x.Level));
             Assert.Empty(Directory.GetFiles(LocalDatabase.Get().WorkingSpaceDirectory, "*.nbk"));
 
-            string restoredFileName;
-            using (var frm = new frmRecoveryDatabase(licenseNumber))
-            using (new TestHelper.MessageBoxAnswerer(DialogResult.Yes))
+            string restoredFileName = null;
+            TestHelper.OnUiThread(() =>
             {
-                frm.Show();
-                var gvBackups = TestHelper.Field<DataGridView>(frm, "gvBackups");
-                gvBackups.ClearSelection();
-                gvBackups.Rows.Cast<DataGridViewRow>().Single(x => ((CloudDataRecoveryBackup)x.DataBoundItem).Level == 1).Selected = true;
+                using (var frm = new frmRecoveryDatabase(licenseNumber))
+                using (new TestHelper.MessageBoxAnswerer(DialogResult.Yes))
+                {
+                    frm.Show();
+                    var gvBackups = TestHelper.Field<DataGridView>(frm, "gvBackups");
+                    gvBackups.ClearSelection();
+                    gvBackups.Rows.Cast<DataGridViewRow>().Single(x => ((CloudDataRecoveryBackup)x.DataBoundItem).Level == 1).Selected = true;
 
-                TestHelper.Invoke(frm, "btnRecovery_Click", null, EventArgs.Empty);
-                var lblResult = TestHelper.Field<Label>(frm, "lblResult");
-                TestHelper.WaitFor(() => lblResult.Text.StartsWith("Database ripristinato in "));
-                restoredFileName = lblResult.Text.Substring("Database ripristinato in ".Length);
-            }
+                    TestHelper.Invoke(frm, "btnRecovery_Click", null, EventArgs.Empty);
+                    var lblResult = TestHelper.Field<Label>(frm, "lblResult");
+                    TestHelper.WaitFor(() => lblResult.Text.StartsWith("Database ripristinato in "));
+                    restoredFileName = lblResult.Text.Substring("Database ripristinato in ".Length);
+                }
+            });
 
             TestHelper.Chmod("666", restoredFileName);
             Assert.Equal(new[] { 1, 2 }, guests(restoredFileName));

@@ -32,17 +32,20 @@ namespace CloudDataRecovery.Tests
         {
             TestHelper.ResetLocalDatabase();
 
-            using (var frm = new frmProgram())
+            TestHelper.OnUiThread(() =>
             {
-                select(TestHelper.Field<ComboBox>(frm, "cbxApplication"), "Beach");
-                TestHelper.Field<TextBox>(frm, "txtLicenseNumber").Text = licenseNumber;
-                TestHelper.Field<TextBox>(frm, "txtVatNumber").Text = "01234567890";
-                select(TestHelper.Field<ComboBox>(frm, "cbxBackupType"), backupType);
-                select(TestHelper.Field<ComboBox>(frm, "cbxBackupTime"), "22:00");
-                select(TestHelper.Field<ComboBox>(frm, "cbxBackupDayOfWeek"), "Mercoledì");
-                TestHelper.Invoke(frm, "btnSave_Click", null, EventArgs.Empty);
-                Assert.Equal(DialogResult.OK, frm.DialogResult);
-            }
+                using (var frm = new frmProgram())
+                {
+                    select(TestHelper.Field<ComboBox>(frm, "cbxApplication"), "Beach");
+                    TestHelper.Field<TextBox>(frm, "txtLicenseNumber").Text = licenseNumber;
+                    TestHelper.Field<TextBox>(frm, "txtVatNumber").Text = "01234567890";
+                    select(TestHelper.Field<ComboBox>(frm, "cbxBackupType"), backupType);
+                    select(TestHelper.Field<ComboBox>(frm, "cbxBackupTime"), "22:00");
+                    select(TestHelper.Field<ComboBox>(frm, "cbxBackupDayOfWeek"), "Mercoledì");
+                    TestHelper.Invoke(frm, "btnSave_Click", null, EventArgs.Empty);
+                    Assert.Equal(DialogResult.OK, frm.DialogResult);
+                }
+            });
 
             var item = LocalDatabase.Get().Applications.Single();
             Assert.Equal($"{licenseNumber}:01234567890:Beach:S:{backupType}:22:3", $"{item.LicenseNumber}:{item.VatNumber}:{item.Name}:{item.Prefix}:{item.BackupType}:{item.BackupTime}:{item.BackupDayOfWeek}");
@@ -69,17 +72,20 @@ namespace CloudDataRecovery.Tests
                 LastBackupDateTimeUtc = lastBackup, NextBackupDateTimeUtc = DateTime.UtcNow.AddHours(5)
             });
 
-            using (var frm = new frmProgram())
+            TestHelper.OnUiThread(() =>
             {
-                frm.BindData(licenseNumber);
-                frm.SetUpdateMode();
-                Assert.True(TestHelper.Field<TextBox>(frm, "txtLicenseNumber").ReadOnly);
-                Assert.Equal("Deluxe", TestHelper.Field<ComboBox>(frm, "cbxApplication").Text);
-                Assert.Equal("04:00", TestHelper.Field<ComboBox>(frm, "cbxBackupTime").Text);
+                using (var frm = new frmProgram())
+                {
+                    frm.BindData(licenseNumber);
+                    frm.SetUpdateMode();
+                    Assert.True(TestHelper.Field<TextBox>(frm, "txtLicenseNumber").ReadOnly);
+                    Assert.Equal("Deluxe", TestHelper.Field<ComboBox>(frm, "cbxApplication").Text);
+                    Assert.Equal("04:00", TestHelper.Field<ComboBox>(frm, "cbxBackupTime").Text);
 
-                select(TestHelper.Field<ComboBox>(frm, "cbxBackupType"), "Sospeso");
-                TestHelper.Invoke(frm, "btnSave_Click", null, EventArgs.Empty);
-            }
+                    select(TestHelper.Field<ComboBox>(frm, "cbxBackupType"), "Sospeso");
+                    TestHelper.Invoke(frm, "btnSave_Click", null, EventArgs.Empty);
+                }
+            });
 
             var item = LocalDatabase.Get().Applications.Single();
             Assert.Equal($"{licenseNumber}:Deluxe:P:Sospeso", $"{item.LicenseNumber}:{item.Name}:{item.Prefix}:{item.BackupType}");
@@ -92,12 +98,15 @@ namespace CloudDataRecovery.Tests
         {
             TestHelper.ResetLocalDatabase();
 
-            using (var frm = new frmProgram())
-            using (var boxes = new TestHelper.MessageBoxAnswerer(DialogResult.OK))
+            TestHelper.OnUiThread(() =>
             {
-                TestHelper.Invoke(frm, "btnSave_Click", null, EventArgs.Empty);
-                Assert.Equal(new[] { "N° Licenza è un campo obbligatorio." }, boxes.Texts);
-            }
+                using (var frm = new frmProgram())
+                using (var boxes = new TestHelper.MessageBoxAnswerer(DialogResult.OK))
+                {
+                    TestHelper.Invoke(frm, "btnSave_Click", null, EventArgs.Empty);
+                    Assert.Equal(new[] { "N° Licenza è un campo obbligatorio." }, boxes.Texts);
+                }
+            });
 
             Assert.Empty(LocalDatabase.Get().Applications);
         }
@@ -114,22 +123,25 @@ namespace CloudDataRecovery.Tests
                 notificationHubHelper.UploadCloudDataRecoveryBackup(fileName, level);
             }
 
-            using (var frm = new frmDeleteBackups(licenseNumber))
-            using (var boxes = new TestHelper.MessageBoxAnswerer(DialogResult.Yes))
+            TestHelper.OnUiThread(() =>
             {
-                frm.Show();
-                var gvBackups = TestHelper.Field<DataGridView>(frm, "gvBackups");
-                Assert.Equal(new[] { "Data backup (UTC)", "Livello", "Dimensione (KB)" }, gvBackups.Columns.Cast<DataGridViewColumn>().Where(x => x.Visible).Select(x => x.HeaderText));
-                Assert.Equal(2, gvBackups.Rows.Count);
+                using (var frm = new frmDeleteBackups(licenseNumber))
+                using (var boxes = new TestHelper.MessageBoxAnswerer(DialogResult.Yes))
+                {
+                    frm.Show();
+                    var gvBackups = TestHelper.Field<DataGridView>(frm, "gvBackups");
+                    Assert.Equal(new[] { "Data backup (UTC)", "Livello", "Dimensione (KB)" }, gvBackups.Columns.Cast<DataGridViewColumn>().Where(x => x.Visible).Select(x => x.HeaderText));
+                    Assert.Equal(2, gvBackups.Rows.Count);
 
-                gvBackups.ClearSelection();
-                TestHelper.Invoke(frm, "btnDelete_Click", null, EventArgs.Empty);
-                Assert.Equal(new[] { "Selezionare almeno un backup da eliminare." }, boxes.Texts);
+                    gvBackups.ClearSelection();
+                    TestHelper.Invoke(frm, "btnDelete_Click", null, EventArgs.Empty);
+                    Assert.Equal(new[] { "Selezionare almeno un backup da eliminare." }, boxes.Texts);
 
-                gvBackups.Rows.Cast<DataGridViewRow>().Single(x => ((CloudDataRecoveryBackup)x.DataBoundItem).Level == 1).Selected = true;
-                TestHelper.Invoke(frm, "btnDelete_Click", null, EventArgs.Empty);
-                Assert.Equal(0, ((CloudDataRecoveryBackup)gvBackups.Rows.Cast<DataGridViewRow>().Single().DataBoundItem).Level);
-            }
+                    gvBackups.Rows.Cast<DataGridViewRow>().Single(x => ((CloudDataRecoveryBackup)x.DataBoundItem).Level == 1).Selected = true;
+                    TestHelper.Invoke(frm, "btnDelete_Click", null, EventArgs.Empty);
+                    Assert.Equal(0, ((CloudDataRecoveryBackup)gvBackups.Rows.Cast<DataGridViewRow>().Single().DataBoundItem).Level);
+                }
+            });
 
             var backups = Utils.getRecoveryBackups(licenseNumber, model).Result.Response;
             Assert.Equal(new[] { "0:False", "1:True" }, backups.Select(x => $"{x.Level}:{x.Deleted}"));

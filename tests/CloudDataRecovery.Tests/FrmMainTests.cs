@@ -39,12 +39,15 @@ namespace CloudDataRecovery.Tests
         {
             File.Delete(LocalDatabase.LocalDatabaseFilename);
 
-            using (var boxes = new TestHelper.MessageBoxAnswerer(DialogResult.OK))
-            using (var frm = new frmMain())
+            TestHelper.OnUiThread(() =>
             {
-                Assert.Equal(new[] { "Settings non trovati. Imposta tutti i valori correttamente." }, boxes.Texts);
-                Assert.Equal(new[] { "Impostazioni" }, tabs(frm));
-            }
+                using (var boxes = new TestHelper.MessageBoxAnswerer(DialogResult.OK))
+                using (var frm = new frmMain())
+                {
+                    Assert.Equal(new[] { "Settings non trovati. Imposta tutti i valori correttamente." }, boxes.Texts);
+                    Assert.Equal(new[] { "Impostazioni" }, tabs(frm));
+                }
+            });
         }
 
         [Fact]
@@ -53,29 +56,32 @@ namespace CloudDataRecovery.Tests
             File.Delete(LocalDatabase.LocalDatabaseFilename);
             string workingSpaceDirectory = Path.Combine(TestHelper.NewDirectory(), "lavoro");
 
-            using (var boxes = new TestHelper.MessageBoxAnswerer(DialogResult.OK))
-            using (var frm = new frmMain())
+            TestHelper.OnUiThread(() =>
             {
-                frm.Show();
-                TestHelper.Field<Button>(frm, "btnUpdateSettings").Focus();
-                TestHelper.Field<TextBox>(frm, "txtFirebirdHost").Text = "localhost";
-                TestHelper.Field<TextBox>(frm, "txtWorkingSpaceDirectory").Text = workingSpaceDirectory;
-                TestHelper.Invoke(frm, "btnUpdateSettings_Click", null, EventArgs.Empty);
-                Assert.Equal("Api key è un campo obbligatorio.", boxes.Texts.Last());
+                using (var boxes = new TestHelper.MessageBoxAnswerer(DialogResult.OK))
+                using (var frm = new frmMain())
+                {
+                    frm.Show();
+                    TestHelper.Field<Button>(frm, "btnUpdateSettings").Focus();
+                    TestHelper.Field<TextBox>(frm, "txtFirebirdHost").Text = "localhost";
+                    TestHelper.Field<TextBox>(frm, "txtWorkingSpaceDirectory").Text = workingSpaceDirectory;
+                    TestHelper.Invoke(frm, "btnUpdateSettings_Click", null, EventArgs.Empty);
+                    Assert.Equal("Api key è un campo obbligatorio.", boxes.Texts.Last());
 
-                TestHelper.Field<TextBox>(frm, "txtApiKey").Text = "chiave-api";
-                TestHelper.Field<TextBox>(frm, "txtWorkingSpaceDirectory").Text = "/etc/hostname/cartella";
-                TestHelper.Invoke(frm, "btnUpdateSettings_Click", null, EventArgs.Empty);
-                Assert.StartsWith("La directory di lavoro deve avere i diritti di scrittura", boxes.Texts.Last());
-                Assert.Null(LocalDatabase.Get().ApiKey);
+                    TestHelper.Field<TextBox>(frm, "txtApiKey").Text = "chiave-api";
+                    TestHelper.Field<TextBox>(frm, "txtWorkingSpaceDirectory").Text = "/etc/hostname/cartella";
+                    TestHelper.Invoke(frm, "btnUpdateSettings_Click", null, EventArgs.Empty);
+                    Assert.StartsWith("La directory di lavoro deve avere i diritti di scrittura", boxes.Texts.Last());
+                    Assert.Null(LocalDatabase.Get().ApiKey);
 
-                TestHelper.Field<TextBox>(frm, "txtWorkingSpaceDirectory").Text = workingSpaceDirectory;
-                TestHelper.Invoke(frm, "btnUpdateSettings_Click", null, EventArgs.Empty);
-                Assert.StartsWith("Impostazioni aggiornate.", boxes.Texts.Last());
-                Assert.Equal(new[] { "Programmi", "Impostazioni" }, tabs(frm));
-                Assert.True(frm.Visible);
-                TestHelper.WaitFor(() => LocalDatabase.Get().FirebirdConfiguration.FBMajorVersion != null);
-            }
+                    TestHelper.Field<TextBox>(frm, "txtWorkingSpaceDirectory").Text = workingSpaceDirectory;
+                    TestHelper.Invoke(frm, "btnUpdateSettings_Click", null, EventArgs.Empty);
+                    Assert.StartsWith("Impostazioni aggiornate.", boxes.Texts.Last());
+                    Assert.Equal(new[] { "Programmi", "Impostazioni" }, tabs(frm));
+                    Assert.True(frm.Visible);
+                    TestHelper.WaitFor(() => LocalDatabase.Get().FirebirdConfiguration.FBMajorVersion != null);
+                }
+            });
 
             var model = LocalDatabase.Get();
             Assert.Equal($"chiave-api:localhost:{workingSpaceDirectory}:3.0", $"{model.ApiKey}:{model.FirebirdConfiguration.Host}:{model.WorkingSpaceDirectory}:{model.FirebirdConfiguration.FBMajorVersion}.{model.FirebirdConfiguration.FBMinorVersion}");
@@ -86,20 +92,23 @@ namespace CloudDataRecovery.Tests
         {
             resetWithPrograms();
 
-            using (var frm = new frmMain())
+            TestHelper.OnUiThread(() =>
             {
-                frm.Show();
-                var gvApplication = TestHelper.Field<DataGridView>(frm, "gvApplication");
-                TestHelper.WaitFor(() => gvApplication.Rows[1].DefaultCellStyle.BackColor == Color.FromArgb(255, 204, 204));
+                using (var frm = new frmMain())
+                {
+                    frm.Show();
+                    var gvApplication = TestHelper.Field<DataGridView>(frm, "gvApplication");
+                    TestHelper.WaitFor(() => gvApplication.Rows[1].DefaultCellStyle.BackColor == Color.FromArgb(255, 204, 204));
 
-                Assert.Equal(new[] { $"Hotel:{licenseNumber}:Giorno", "Beach:SOSPESO:Sospeso" },
-                    gvApplication.Rows.Cast<DataGridViewRow>().Select(x => $"{x.Cells["Name"].Value}:{x.Cells["LicenseNumber"].Value}:{x.Cells["BackupType"].Value}"));
-                Assert.True((DateTime)gvApplication.Rows[0].Cells["NextBackupDateTime"].Value > DateTime.Now);
-                Assert.Equal(Color.Empty, gvApplication.Rows[0].DefaultCellStyle.BackColor);
+                    Assert.Equal(new[] { $"Hotel:{licenseNumber}:Giorno", "Beach:SOSPESO:Sospeso" },
+                        gvApplication.Rows.Cast<DataGridViewRow>().Select(x => $"{x.Cells["Name"].Value}:{x.Cells["LicenseNumber"].Value}:{x.Cells["BackupType"].Value}"));
+                    Assert.True((DateTime)gvApplication.Rows[0].Cells["NextBackupDateTime"].Value > DateTime.Now);
+                    Assert.Equal(Color.Empty, gvApplication.Rows[0].DefaultCellStyle.BackColor);
 
-                TestHelper.Invoke(frm, "gvApplication_CellMouseEnter", gvApplication, new DataGridViewCellEventArgs(gvApplication.Columns["Stop"].Index, 0));
-                Assert.Equal("Interrompi processo di backup schedulato", gvApplication.Rows[0].Cells["Stop"].ToolTipText);
-            }
+                    TestHelper.Invoke(frm, "gvApplication_CellMouseEnter", gvApplication, new DataGridViewCellEventArgs(gvApplication.Columns["Stop"].Index, 0));
+                    Assert.Equal("Interrompi processo di backup schedulato", gvApplication.Rows[0].Cells["Stop"].ToolTipText);
+                }
+            });
         }
 
         [Fact]
@@ -107,14 +116,17 @@ namespace CloudDataRecovery.Tests
         {
             resetWithPrograms();
 
-            using (var boxes = new TestHelper.MessageBoxAnswerer(DialogResult.Yes))
-            using (var frm = new frmMain())
+            TestHelper.OnUiThread(() =>
             {
-                frm.Show();
-                clickCell(frm, "Stop");
-                Assert.Equal("Per rendere effettive le modifiche premere applica tutte le modifiche.", boxes.Texts.Last());
-                Assert.Equal("Sospeso", TestHelper.Field<DataGridView>(frm, "gvApplication").Rows[0].Cells["BackupType"].Value);
-            }
+                using (var boxes = new TestHelper.MessageBoxAnswerer(DialogResult.Yes))
+                using (var frm = new frmMain())
+                {
+                    frm.Show();
+                    clickCell(frm, "Stop");
+                    Assert.Equal("Per rendere effettive le modifiche premere applica tutte le modifiche.", boxes.Texts.Last());
+                    Assert.Equal("Sospeso", TestHelper.Field<DataGridView>(frm, "gvApplication").Rows[0].Cells["BackupType"].Value);
+                }
+            });
 
             Assert.Null(LocalDatabase.Get().Applications.Single(x => x.LicenseNumber == licenseNumber).NextBackupDateTimeUtc);
         }
@@ -124,13 +136,16 @@ namespace CloudDataRecovery.Tests
         {
             resetWithPrograms();
 
-            using (new TestHelper.MessageBoxAnswerer(DialogResult.Yes))
-            using (var frm = new frmMain())
+            TestHelper.OnUiThread(() =>
             {
-                frm.Show();
-                TestHelper.Invoke(frm, "gvApplication_KeyDown", null, new KeyEventArgs(Keys.Delete));
-                Assert.Single(TestHelper.Field<DataGridView>(frm, "gvApplication").Rows);
-            }
+                using (new TestHelper.MessageBoxAnswerer(DialogResult.Yes))
+                using (var frm = new frmMain())
+                {
+                    frm.Show();
+                    TestHelper.Invoke(frm, "gvApplication_KeyDown", null, new KeyEventArgs(Keys.Delete));
+                    Assert.Single(TestHelper.Field<DataGridView>(frm, "gvApplication").Rows);
+                }
+            });
 
             Assert.Equal("SOSPESO", LocalDatabase.Get().Applications.Single().LicenseNumber);
         }
@@ -140,21 +155,24 @@ namespace CloudDataRecovery.Tests
         {
             resetWithPrograms();
 
-            using (var boxes = new TestHelper.MessageBoxAnswerer(DialogResult.Yes))
-            using (var frm = new frmMain())
+            TestHelper.OnUiThread(() =>
             {
-                frm.Show();
-                foreach (var columnName in new[] { "Recovery", "Delete", "Download" })
+                using (var boxes = new TestHelper.MessageBoxAnswerer(DialogResult.Yes))
+                using (var frm = new frmMain())
                 {
-                    int count = boxes.Texts.Count;
-                    clickCell(frm, columnName);
-                    TestHelper.WaitFor(() => boxes.Texts.Count > count && boxes.Texts.Last().Contains("Licenza non valida"));
-                }
+                    frm.Show();
+                    foreach (var columnName in new[] { "Recovery", "Delete", "Download" })
+                    {
+                        int count = boxes.Texts.Count;
+                        clickCell(frm, columnName);
+                        TestHelper.WaitFor(() => boxes.Texts.Count > count && boxes.Texts.Last().Contains("Licenza non valida"));
+                    }
 
-                TestHelper.Invoke(frm, "btnBackupLevelZero_Click", null, EventArgs.Empty);
-                TestHelper.WaitFor(() => boxes.Texts.Last().StartsWith("Errore durante il backup controllare il log. Licenza non valida"));
-                Assert.Single(Application.OpenForms);
-            }
+                    TestHelper.Invoke(frm, "btnBackupLevelZero_Click", null, EventArgs.Empty);
+                    TestHelper.WaitFor(() => boxes.Texts.Last().StartsWith("Errore durante il backup controllare il log. Licenza non valida"));
+                    Assert.Single(Application.OpenForms);
+                }
+            });
 
             Assert.Null(LocalDatabase.Get().Applications[0].LastBackupDateTimeUtc);
         }
@@ -164,12 +182,15 @@ namespace CloudDataRecovery.Tests
         {
             resetWithPrograms();
 
-            using (var boxes = new TestHelper.MessageBoxAnswerer(DialogResult.OK))
-            using (var frm = new frmMain())
+            TestHelper.OnUiThread(() =>
             {
-                TestHelper.Invoke(frm, "btnRestartService_Click", null, EventArgs.Empty);
-                Assert.Equal(new[] { "Impossibile riavviare il servizio" }, boxes.Texts);
-            }
+                using (var boxes = new TestHelper.MessageBoxAnswerer(DialogResult.OK))
+                using (var frm = new frmMain())
+                {
+                    TestHelper.Invoke(frm, "btnRestartService_Click", null, EventArgs.Empty);
+                    Assert.Equal(new[] { "Impossibile riavviare il servizio" }, boxes.Texts);
+                }
+            });
         }
     }
 }

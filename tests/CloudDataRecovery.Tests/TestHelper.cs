@@ -1,12 +1,15 @@
 using CloudDataRecoveryService.Helpers;
 using CloudDataRecoveryService.Models;
 using System;
+using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Configuration;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Runtime.ExceptionServices;
+using System.Threading;
 using System.Windows.Forms;
 using Xunit;
 
@@ -46,6 +49,47 @@ namespace CloudDataRecovery.Tests
             return model;
         }
 
+        private static readonly BlockingCollection<Action> uiThreadWork = startUiThread();
+
+        private static BlockingCollection<Action> startUiThread()
+        {
+            var work = new BlockingCollection<Action>();
+            var thread = new Thread(() =>
+            {
+                foreach (var action in work.GetConsumingEnumerable())
+                    action();
+            }) { IsBackground = true };
+            thread.SetApartmentState(ApartmentState.STA);
+            thread.Start();
+            return work;
+        }
+
+        /// <summary>
+        /// Runs the part of a test that makes forms on one thread kept for them. Mono's Windows Forms posts each await's
+        /// continuation to the thread that made the first control, and xunit runs the tests on changing pool threads.
+        /// </summary>
+        public static void OnUiThread(Action test)
+        {
+            ExceptionDispatchInfo failure = null;
+            using (var done = new ManualResetEventSlim())
+            {
+                uiThreadWork.Add(() =>
+                {
+                    try
+                    {
+                        test();
+                    }
+                    catch (Exception ex)
+                    {
+                        failure = ExceptionDispatchInfo.Capture(ex);
+                    }
+                    done.Set();
+                });
+                done.Wait();
+            }
+            failure?.Throw();
+        }
+
         public static T Field<T>(object target, string name)
         {
             return (T)target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(target);
@@ -81,7 +125,7 @@ namespace CloudDataRecovery.Tests
         public sealed class MessageBoxAnswerer : IDisposable
         {
             public readonly List<string> Texts = new List<string>();
-            private readonly Timer timer = new Timer() { Interval = 100 };
+            private readonly System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer() { Interval = 100 };
             private readonly HashSet<Form> answered = new HashSet<Form>();
 
             public MessageBoxAnswerer(DialogResult answer)
