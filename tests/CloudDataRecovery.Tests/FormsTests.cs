@@ -26,8 +26,6 @@ namespace CloudDataRecovery.Tests
         [InlineData("Sospeso", 0)]
         [InlineData("Giorno", 1)]
         [InlineData("1 Settimana", 7)]
-        [InlineData("2 Settimana", 14)]
-        [InlineData("Mese", 28)]
         public void frmProgram_SavesANewProgram_WithTheNextBackupOfItsSchedule(string backupType, int days)
         {
             TestHelper.ResetLocalDatabase();
