@@ -23,6 +23,9 @@ namespace CloudDataRecovery
             // Index 0 is valid because the designer fills the combo with three items.
             cbxTestLevel.SelectedIndex = 0;
             initializeGUI();
+            // Under Mono a grid bound before its form is shown rebuilds its columns on show, so the
+            // programs grid is bound again once the form has loaded.
+            Load += (s, e) => { if (tabsControl.TabPages.Contains(tpPrograms)) refreshGridViewApplications(); };
         }
 
         private void initializeGUI()

@@ -99,6 +99,7 @@ namespace CloudDataRecovery.Tests
                     frm.Show();
                     var gvApplication = TestHelper.Field<DataGridView>(frm, "gvApplication");
                     TestHelper.WaitFor(() => gvApplication.Rows[1].DefaultCellStyle.BackColor == Color.FromArgb(255, 204, 204));
+                    Assert.Equal("Programma", gvApplication.Columns[0].HeaderText);
 
                     Assert.Equal(new[] { $"Hotel:{licenseNumber}:Giorno", "Beach:SOSPESO:Sospeso" },
                         gvApplication.Rows.Cast<DataGridViewRow>().Select(x => $"{x.Cells["Name"].Value}:{x.Cells["LicenseNumber"].Value}:{x.Cells["BackupType"].Value}"));
