@@ -67,7 +67,7 @@ namespace CloudDataRecovery.Tests
         public void PKZip_ExtractsTheFilesItCompressed_AndFailsWithError001OnAFileTheArchiveLacks()
         {
             byte[] zip = PKZip.GetCompressedFileBytes("customUI1.xml", "<customUI>\n<ribbon/>\n</customUI>");
-            Assert.Equal("<customUI><ribbon/></customUI>", PKZip.ExtractTextContentFromFile("customUI1.xml", new MemoryStream(zip)));
+            Assert.Equal("<customUI>\n<ribbon/>\n</customUI>", PKZip.ExtractTextContentFromFile("customUI1.xml", new MemoryStream(zip)));
 
             var ex = Assert.Throws<Exception>(() => PKZip.ExtractTextContentFromFile("customUI2.xml", new MemoryStream(zip)));
             Assert.Equal("[Error001] Il file selezionato con i dati selezionati non è stato trovato (es. customUI1.xml).", ex.Message);
@@ -133,7 +133,7 @@ namespace CloudDataRecovery.Tests
             }
 
             string cipher = Garverio.Core.Cryptography.RSA.RSAEncrypt(pfx, "segreto", "testo in chiaro");
-            Assert.Equal("testo in chiaro", Encoding.Unicode.GetString(Convert.FromBase64String(Garverio.Core.Cryptography.RSA.RSADecrypt(pfx, "segreto", cipher))));
+            Assert.Equal("testo in chiaro", Garverio.Core.Cryptography.RSA.RSADecrypt(pfx, "segreto", cipher));
 
             string certificateFileName = Path.Combine(TestHelper.NewDirectory(), "prova.cer");
             File.WriteAllBytes(certificateFileName, cert.GetEncoded());
@@ -156,7 +156,15 @@ namespace CloudDataRecovery.Tests
             Assert.Equal("DELETE FROM [Ospiti]]x]", SqlBuilder.Delete("Ospiti]x"));
             Assert.Equal("SELECT Id,Nome FROM [Ospiti] WHERE 1 = 0", SqlBuilder.SelectForMetadata("Ospiti", new[] { "Id", "Nome" }.ToList()));
             Assert.Equal("SELECT count(*) from sys.databases WHERE name = 'O''Hara'", SqlBuilder.DatabaseExists("O'Hara"));
+            Assert.Equal("DBCC CHECKIDENT ([Dettaglio Ospiti] , RESEED, 0)", SqlBuilder.ResetSeed("Dettaglio Ospiti"));
             Assert.Equal("A='',B=1", SqlBuilder.GetFieldsValuesList(new[] { SqlBuilder.GetKeyValue("A"), SqlBuilder.GetKeyValue("B", "1") }.ToList()));
+        }
+
+        [Fact]
+        public void DatabaseSqlClient_ExecuteStoreProcedure_FailsWhenTheServerCannotBeReached()
+        {
+            var client = new DatabaseSqlClient("Data Source=localhost,1;Connect Timeout=2;User Id=utente;Password=pwd");
+            Assert.ThrowsAny<Exception>(() => client.ExecuteStoreProcedure("AggiornaOspiti", null));
         }
 
         [Fact]
@@ -215,6 +223,10 @@ namespace CloudDataRecovery.Tests
             Assert.Equal("<Sample><Name>Rossi</Name><Rooms>2</Rooms></Sample>", xml);
             Assert.Equal(2, ((Sample)XmlHelper.Deserialize(xml, typeof(Sample))).Rooms);
             Assert.Equal("Bianchi", ((Sample)XmlHelper.Deserialize("<Camera><Name>Bianchi</Name></Camera>", typeof(Sample), "Camera")).Name);
+            int assemblies = AppDomain.CurrentDomain.GetAssemblies().Length;
+            for (int i = 0; i < 10; i++)
+                XmlHelper.Deserialize("<Camera><Name>Bianchi</Name></Camera>", typeof(Sample), "Camera");
+            Assert.True(AppDomain.CurrentDomain.GetAssemblies().Length - assemblies < 10, "a serializer generated for each call");
 
             Assert.Equal("<a><b>1</b></a>", XmlHelper.RemoveAllNamespaces("<x:a xmlns:x=\"urn:x\"><x:b>1</x:b></x:a>").ToString(System.Xml.Linq.SaveOptions.DisableFormatting));
             Assert.Equal("<a>\r\n  <b />\r\n</a>".Replace("\r\n", Environment.NewLine), XmlHelper.FormatXml("<a><b/></a>"));

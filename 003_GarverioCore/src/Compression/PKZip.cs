@@ -43,12 +43,7 @@ namespace Garverio.Core.Compression
                         {
                             using (StreamReader reader = new StreamReader(bs))
                             {
-                                string s = null;
-
-                                while ((s = reader.ReadLine()) != null)
-                                {
-                                    ret.Append(s);
-                                }
+                                ret.Append(reader.ReadToEnd());
 
                                 return ret.ToString();
                             }
@@ -90,12 +85,17 @@ namespace Garverio.Core.Compression
         {
             var archive = ZipFile.Open(fileName, ZipArchiveMode.Create);
 
-            foreach (var file in files)
+            try
             {
-                archive.CreateEntryFromFile(file, Path.GetFileName(file), CompressionLevel.Optimal);
+                foreach (var file in files)
+                {
+                    archive.CreateEntryFromFile(file, Path.GetFileName(file), CompressionLevel.Optimal);
+                }
             }
-
-            archive.Dispose();
+            finally
+            {
+                archive.Dispose();
+            }
         }
     }
 }

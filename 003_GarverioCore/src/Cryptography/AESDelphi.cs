@@ -58,11 +58,11 @@ namespace Garverio.Core.Cryptography
             tdes.KeySize = 256;
             tdes.BlockSize = 128;
             tdes.Mode = CipherMode.ECB;
+            using (tdes)
             using (var stream = StringHelper.GenerateStreamFromString(textToEncode))
             {
-                CryptoStream cryptoStream = new CryptoStream(stream,
-                    tdes.CreateEncryptor(key, iv), CryptoStreamMode.Read);
-
+                using (CryptoStream cryptoStream = new CryptoStream(stream,
+                    tdes.CreateEncryptor(key, iv), CryptoStreamMode.Read))
                 using (var resultStream = new MemoryStream())
                 {
                     cryptoStream.CopyTo(resultStream);

@@ -27,7 +27,7 @@ namespace Garverio.Core.Cryptography
         [System.Obsolete]
         public string Encrypt(string stringToEncrypt)
         {
-            var encoder = new ASCIIEncoding();
+            var encoder = new UTF8Encoding();
             byte[] bytes = encoder.GetBytes(stringToEncrypt);
             return Encrypt(bytes);
         }
@@ -90,7 +90,7 @@ namespace Garverio.Core.Cryptography
             rsa.Dispose();
 
             //ritorniamo.
-            return System.Convert.ToBase64String(decryptedData);
+            return Encoding.Unicode.GetString(decryptedData);
         }
     }
 }

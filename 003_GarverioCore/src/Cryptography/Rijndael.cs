@@ -37,8 +37,10 @@ namespace Garverio.Core.Cryptography
         {
             using (Rfc2898DeriveBytes keyAndIV = new Rfc2898DeriveBytes(keyString, salt))
             {
-                var decryptor = new RijndaelManaged().CreateDecryptor(keyAndIV.GetBytes(32), keyAndIV.GetBytes(16));
-                return new StreamReader(new CryptoStream(new MemoryStream(System.Convert.FromBase64String(base64Text)), decryptor, CryptoStreamMode.Read)).ReadToEnd();
+                using (var algorithm = new RijndaelManaged())
+                using (var decryptor = algorithm.CreateDecryptor(keyAndIV.GetBytes(32), keyAndIV.GetBytes(16)))
+                using (var reader = new StreamReader(new CryptoStream(new MemoryStream(System.Convert.FromBase64String(base64Text)), decryptor, CryptoStreamMode.Read)))
+                    return reader.ReadToEnd();
             }
         }
     }

@@ -48,12 +48,11 @@ namespace Garverio.Core.Data
             // Retrieve the error messages as a list of strings.
             foreach (var entityValidationResults in validationsErrors)
             {
-                message = String.Format(LanguageResource.Error002, entityValidationResults.Entry.Entity.GetType().Name, entityValidationResults.Entry.State);
+                message = String.Format(LanguageResource.Error002, entityValidationResults.Entry.Entity.GetType().Name, entityValidationResults.Entry.State) + Environment.NewLine;
                 foreach (var validationError in entityValidationResults.ValidationErrors)
                 {
-                    // Each property error overwrites the message, so only the last error of the
-                    // entity ends up in the exception.
-                    message = String.Format(LanguageResource.Error003, validationError.PropertyName, validationError.ErrorMessage);
+                    // Each property error is added to the message, one per line.
+                    message += String.Format(LanguageResource.Error003, validationError.PropertyName, validationError.ErrorMessage) + Environment.NewLine;
                 }
                 throw new Exception(
                     ErrorHelper.PrintError("Error002", message));
@@ -71,9 +70,8 @@ namespace Garverio.Core.Data
 
             foreach (var entityValidationResults in e.EntityValidationErrors)
             {
-                // The message is reset for each entity, so the returned text describes only the
-                // last entity and its errors.
-                message = String.Format(LanguageResource.Error002, entityValidationResults.Entry.Entity.GetType().Name, entityValidationResults.Entry.State) + Environment.NewLine;
+                // Each entity adds its own line and its errors to the message.
+                message += String.Format(LanguageResource.Error002, entityValidationResults.Entry.Entity.GetType().Name, entityValidationResults.Entry.State) + Environment.NewLine;
                 foreach (var validationError in entityValidationResults.ValidationErrors)
                 {
                     message += String.Format(LanguageResource.Error003, validationError.PropertyName, validationError.ErrorMessage) + Environment.NewLine;

@@ -5,6 +5,7 @@ using System.Collections.Generic;
 using System.Data.SqlClient;
 using System.IO;
 using System.Linq;
+using System.Text.RegularExpressions;
 using System.Xml;
 using System.Xml.Serialization;
 
@@ -108,10 +109,9 @@ namespace Garverio.Core.Data
                         scriptDefinition = scriptDefinition.Replace("@DATABASEDIRECTORY", Parameters.Directory);
                         scriptDefinition = scriptDefinition.Replace("@DATABASENAME", databaseName);
 
-                        // Splitting on "GO" is case sensitive and matches it anywhere, including
-                        // inside identifiers or strings, not only on its own line. Parts holding
-                        // only whitespace are still sent to the server.
-                        foreach (string stString in scriptDefinition.Split(new string[] { "GO" }, StringSplitOptions.None))
+                        // Splitting on "GO" is case sensitive and matches it only on a line of its
+                        // own. Parts holding only whitespace are still sent to the server.
+                        foreach (string stString in Regex.Split(scriptDefinition, @"^\s*GO\s*$", RegexOptions.Multiline))
                         {
                             if (!string.IsNullOrEmpty(stString))
                             {
@@ -149,7 +149,7 @@ namespace Garverio.Core.Data
                     {
                         scriptDefinition = scriptDefinition.Replace("@DATABASENAME", databaseName);
 
-                        foreach (string stString in scriptDefinition.Split(new string[] { "GO" }, StringSplitOptions.None))
+                        foreach (string stString in Regex.Split(scriptDefinition, @"^\s*GO\s*$", RegexOptions.Multiline))
                         {
                             if (!string.IsNullOrEmpty(stString))
                             {
@@ -182,7 +182,7 @@ namespace Garverio.Core.Data
                         {
                             command.Transaction = transaction;
 
-                            foreach (string stString in scriptDefinition.Split(new string[] { "GO" }, StringSplitOptions.None))
+                            foreach (string stString in Regex.Split(scriptDefinition, @"^\s*GO\s*$", RegexOptions.Multiline))
                             {
                                 if (!string.IsNullOrEmpty(stString))
                                 {
@@ -297,9 +297,8 @@ namespace Garverio.Core.Data
 
             using (TextReader reader = new StreamReader(Parameters.UpdateFilePathName))
             {
-                // Returns null if the file has no DbVersionUpdates element, and Update would then
-                // throw on it.
-                return ((UpdateXmlDataSchema)XmlHelper.Deserialize(reader.ReadToEnd(), typeof(UpdateXmlDataSchema))).DbVersionUpdates;
+                // A file with no DbVersionUpdates element gives an empty list.
+                return ((UpdateXmlDataSchema)XmlHelper.Deserialize(reader.ReadToEnd(), typeof(UpdateXmlDataSchema))).DbVersionUpdates ?? new List<DbVersionUpdate>();
             }
         }
 

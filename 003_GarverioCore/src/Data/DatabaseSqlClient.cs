@@ -178,8 +178,7 @@ namespace Garverio.Core.Data
 
             using (var command = connection.CreateCommand())
             {
-                // When a transaction is set, the connection must be the one that transaction
-                // belongs to, or execution throws.
+                // A transaction set here is attached only when this is the connection it belongs to.
                 prepareCommandTransaction(command);
 
                 command.CommandText = sqlQuery;
@@ -207,7 +206,7 @@ namespace Garverio.Core.Data
         /// <param name="cmd">The command.</param>
         private void prepareCommandTransaction(DbCommand cmd)
         {
-            if (transaction != null)
+            if (transaction != null && transaction.Connection == cmd.Connection)
             {
                 cmd.Transaction = transaction;
             }
@@ -329,7 +328,7 @@ namespace Garverio.Core.Data
                             jsonWriter.WritePropertyName(name);
                             // Every value, numbers and dates included, is written as its ToString
                             // text in the current culture, and DBNull becomes an empty string.
-                            jsonWriter.WriteValue(oReader[name].ToString());
+                            jsonWriter.WriteValue(oReader[i].ToString());
                         }
                         jsonWriter.WriteEndObject();
                     }
@@ -355,8 +354,7 @@ namespace Garverio.Core.Data
         /// <param name="sqlParameters">The SQL parameters.</param>
         public void ExecuteStoreProcedure(string storeProcedureName, List<SqlParameter> sqlParameters)
         {
-            // Every failure, including connection and SQL errors, is swallowed, so callers never
-            // learn that the procedure failed.
+            // Every failure, including connection and SQL errors, is thrown on to the caller.
             try
             {
                 using (var connection = new SqlConnection(connectionString))
@@ -384,6 +382,7 @@ namespace Garverio.Core.Data
             }
             catch (Exception)
             {
+                throw;
             }
         }
     }

@@ -77,9 +77,8 @@ namespace Garverio.Core.Data
         /// <param name="seedValue">The seed value.</param>
         public static string ResetSeed(string tableName, int seedValue = 0)
         {
-            // The table name is inserted unbracketed and unescaped; with RESEED 0 the next
-            // identity of a table that has had rows is 1.
-            return String.Format("DBCC CHECKIDENT ({0} , RESEED, {1})", tableName, seedValue);
+            // With RESEED 0 the next identity of a table that has had rows is 1.
+            return String.Format("DBCC CHECKIDENT ([{0}] , RESEED, {1})", EscapeIdentifier(tableName), seedValue);
         }
 
         /// <summary>

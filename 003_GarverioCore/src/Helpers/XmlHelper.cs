@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Concurrent;
 using System.IO;
 using System.Linq;
 using System.Text;
@@ -14,6 +15,12 @@ namespace Garverio.Core.Helpers
     /// </summary>
     public static class XmlHelper
     {
+        /// <summary>
+        /// Serializers built with a root name, one per type and name: each one generates an assembly
+        /// that is never unloaded.
+        /// </summary>
+        private static readonly ConcurrentDictionary<Tuple<Type, string>, XmlSerializer> rootSerializers = new ConcurrentDictionary<Tuple<Type, string>, XmlSerializer>();
+
         /// <summary>
         /// Removes the namespaces fron xml.
         /// </summary>
@@ -101,7 +108,7 @@ namespace Garverio.Core.Helpers
             var xmlstream = new MemoryStream(StringHelper.StringToUTF8ByteArray(xmlContent));
             // The root name given here replaces any XmlRoot name declared on the type, so input
             // with a differently named root fails to deserialize.
-            var document = new XmlSerializer(type, new XmlRootAttribute(xmlRottAttribute));
+            var document = rootSerializers.GetOrAdd(Tuple.Create(type, xmlRottAttribute), key => new XmlSerializer(key.Item1, new XmlRootAttribute(key.Item2)));
             return document.Deserialize(xmlstream);
         }
 
