@@ -6,6 +6,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.IO.Compression;
 using System.Linq;
+using System.Threading.Tasks;
 using Xunit;
 
 namespace CloudDataRecovery.Tests
@@ -113,6 +114,7 @@ namespace CloudDataRecovery.Tests
             string source = Path.Combine(directory, "DATABASE.nbk");
             File.WriteAllBytes(source, Enumerable.Range(0, 100000).Select(x => (byte)(x % 251)).ToArray());
             string zipFileName = Path.Combine(directory, "backup.zip");
+            File.WriteAllBytes(zipFileName, new byte[200000]);
             Utils.Compress(zipFileName, new[] { source });
 
             string target = Path.Combine(directory, "out");
@@ -131,6 +133,16 @@ namespace CloudDataRecovery.Tests
             Utils.ExtractAll(evilZipFileName, target);
             Assert.True(File.Exists(Path.Combine(target, "inside.txt")));
             Assert.False(File.Exists(Path.Combine(directory, "outside.txt")));
+
+            string occupied = Path.Combine(directory, "occupata");
+            Directory.CreateDirectory(Path.Combine(occupied, "DATABASE.nbk"));
+            Assert.ThrowsAny<Exception>(() => Utils.ExtractAll(zipFileName, occupied));
+        }
+
+        [Fact]
+        public void ProcessWaitForExit_ReadsALongErrorOutputWithoutHanging()
+        {
+            Assert.True(Task.Run(() => Utils.ProcessWaitForExit("/bin/sh", "-c \"seq 100000 >&2\"")).Wait(30000));
         }
 
         [Fact]

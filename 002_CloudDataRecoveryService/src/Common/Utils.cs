@@ -173,15 +173,17 @@ namespace CloudDataRecoveryService.Common
 				process.StartInfo = startInfo;
 				process.Start();
 
+				var errorReading = process.StandardError.ReadToEndAsync();
 				string outputText = process.StandardOutput.ReadToEnd();
 				if (!string.IsNullOrEmpty(outputText))
 					Log.Information(outputText);
 
-				string errorText = process.StandardError.ReadToEnd();
+				string errorText = errorReading.Result;
 				if (!string.IsNullOrEmpty(errorText))
 					Log.Error(errorText);
 
 				process.WaitForExit();
+				process.Dispose();
 			}
 			catch (Exception ex)
 			{
@@ -223,7 +225,7 @@ namespace CloudDataRecoveryService.Common
 	
 		public static void Compress(string fileName, IEnumerable<string> files)
 		{
-			using (var stream = System.IO.File.OpenWrite(fileName))
+			using (var stream = System.IO.File.Create(fileName))
 			using (var writer = SharpCompress.Writers.WriterFactory.Open(stream, SharpCompress.Common.ArchiveType.Zip, SharpCompress.Common.CompressionType.Deflate))
 			foreach (var file in files)
 			{
@@ -254,7 +256,7 @@ namespace CloudDataRecoveryService.Common
 							}
 							catch (Exception)
 							{
-
+								throw;
 							}
 						}
 					}
