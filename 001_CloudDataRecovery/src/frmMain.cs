@@ -108,6 +108,7 @@ namespace CloudDataRecovery
 
             gvApplication.Columns.Add(new DataGridViewImageColumn { Image = Properties.Resources.trash_icon, Name = "Delete", HeaderText = "" });
             gvApplication.Columns[9].Width = 35;
+            btnBackupLevelZero.Visible = gvApplication.Rows.Count > 0;
         }
 
         private void gvApplication_CellContentClick(object sender, DataGridViewCellEventArgs e)
@@ -405,14 +406,14 @@ namespace CloudDataRecovery
             }
         }
 
-        private void btnBackup_Click(object sender, EventArgs e)
+        private async void btnBackup_Click(object sender, EventArgs e)
         {
             try
             {
                 var licenseNumber = txtTestLicenseKey.Text;
                 var helper = new DatabaseManagerHelper(licenseNumber);
 
-                helper.BackupAsync();
+                await helper.BackupAsync();
                 MessageBox.Show("Backup effettuato correttamente.", "Info", MessageBoxButtons.OK, MessageBoxIcon.Information);
             }
             catch (Exception ex)
@@ -489,8 +490,7 @@ namespace CloudDataRecovery
 
             setLoadingUi(true, "Backup cloud in corso...");
 
-            // This acts on the selected row. The button is shown only when the grid had rows at
-            // initialization.
+            // This acts on the selected row. The button is shown only when the grid has rows.
             var licenseNumber = Convert.ToString(gvApplication.SelectedRows[0].Cells["LicenseNumber"].Value);
 
             var result = await Task.Run(async () => await BackupLevelZeroAsynch(licenseNumber));

@@ -133,7 +133,7 @@ namespace CloudDataRecovery.Tests
         }
 
         [Fact]
-        public void DeleteKey_RemovesTheSelectedProgram()
+        public void DeleteKey_RemovesTheSelectedProgram_AndTheLastOneHidesTheLevelZeroBackup()
         {
             resetWithPrograms();
 
@@ -145,10 +145,12 @@ namespace CloudDataRecovery.Tests
                     frm.Show();
                     TestHelper.Invoke(frm, "gvApplication_KeyDown", null, new KeyEventArgs(Keys.Delete));
                     Assert.Single(TestHelper.Field<DataGridView>(frm, "gvApplication").Rows);
+                    Assert.Equal("SOSPESO", LocalDatabase.Get().Applications.Single().LicenseNumber);
+
+                    TestHelper.Invoke(frm, "gvApplication_KeyDown", null, new KeyEventArgs(Keys.Delete));
+                    Assert.False(TestHelper.Field<Button>(frm, "btnBackupLevelZero").Visible);
                 }
             });
-
-            Assert.Equal("SOSPESO", LocalDatabase.Get().Applications.Single().LicenseNumber);
         }
 
         [Fact]
