@@ -50,9 +50,6 @@ namespace CloudDataRecovery
                 tabsControl.TabPages.Add(tpSettings);
 
                 refreshGridViewApplications();
-                // The level-zero backup needs a selected row, so the button is hidden when there
-                // are no applications.
-                btnBackupLevelZero.Visible = gvApplication.Rows.Count > 0;
             }
             catch
             {
@@ -108,6 +105,8 @@ namespace CloudDataRecovery
 
             gvApplication.Columns.Add(new DataGridViewImageColumn { Image = Properties.Resources.trash_icon, Name = "Delete", HeaderText = "" });
             gvApplication.Columns[9].Width = 35;
+            // The level-zero backup needs a selected row, so the button is hidden when there
+            // are no applications.
             btnBackupLevelZero.Visible = gvApplication.Rows.Count > 0;
         }
 
