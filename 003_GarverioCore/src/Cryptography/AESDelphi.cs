@@ -54,15 +54,15 @@ namespace Garverio.Core.Cryptography
             byte[] key = Encoding.Unicode.GetBytes(keyCode);
             byte[] iv = new byte[16];
             Array.Copy(key, iv, 16);
-            AesManaged tdes = new AesManaged();
-            tdes.KeySize = 256;
-            tdes.BlockSize = 128;
-            tdes.Mode = CipherMode.ECB;
-            using (tdes)
+            AesManaged aes = new AesManaged();
+            aes.KeySize = 256;
+            aes.BlockSize = 128;
+            aes.Mode = CipherMode.ECB;
+            using (aes)
             using (var stream = StringHelper.GenerateStreamFromString(textToEncode))
             {
                 using (CryptoStream cryptoStream = new CryptoStream(stream,
-                    tdes.CreateEncryptor(key, iv), CryptoStreamMode.Read))
+                    aes.CreateEncryptor(key, iv), CryptoStreamMode.Read))
                 using (var resultStream = new MemoryStream())
                 {
                     cryptoStream.CopyTo(resultStream);

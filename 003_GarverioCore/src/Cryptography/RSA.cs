@@ -78,11 +78,11 @@ namespace Garverio.Core.Cryptography
             var cer = new X509Certificate2(fileContent, certificatePassword, X509KeyStorageFlags.Exportable | X509KeyStorageFlags.PersistKeySet);
 
             //generiamo la chiave privata.
-            var publicKeyXml = cer.PrivateKey.ToXmlString(true);
+            var privateKeyXml = cer.PrivateKey.ToXmlString(true);
 
             //generiamo l'algoritmo.
             var rsa = new RSACryptoServiceProvider();
-            rsa.FromXmlString(publicKeyXml);
+            rsa.FromXmlString(privateKeyXml);
 
             //decifriamo il testo ottenuto.
             var decryptedData = rsa.Decrypt(encryptedText, true);

@@ -54,9 +54,9 @@ namespace Garverio.Core.Helpers
             // XmlWriter over a StringBuilder writes UTF-16 text, so the Encoding setting has no
             // effect on the characters; the encoding name comes from the hand-written declaration
             // below.
-            var stream = new StringBuilder();
-            var document = new XmlSerializer(obj.GetType());
-            using (XmlWriter writer = XmlWriter.Create(stream, new XmlWriterSettings { OmitXmlDeclaration = omitXmlDeclaration, Indent = indent, Encoding = Encoding.UTF8}))
+            var builder = new StringBuilder();
+            var serializer = new XmlSerializer(obj.GetType());
+            using (XmlWriter writer = XmlWriter.Create(builder, new XmlWriterSettings { OmitXmlDeclaration = omitXmlDeclaration, Indent = indent, Encoding = Encoding.UTF8}))
             {
                 // When omitXmlDeclaration is false and this flag is false too, the writer may
                 // produce its own declaration as well as this one, so callers normally set both
@@ -70,18 +70,18 @@ namespace Garverio.Core.Helpers
                 // adding the default xsi and xsd declarations to the root.
                 if (ns == null)
                 {
-                    var xm = new XmlSerializerNamespaces();
-                    xm.Add(string.Empty, string.Empty);
-                    document.Serialize(writer, obj, xm);
+                    var emptyNamespaces = new XmlSerializerNamespaces();
+                    emptyNamespaces.Add(string.Empty, string.Empty);
+                    serializer.Serialize(writer, obj, emptyNamespaces);
                 }
                 else
                 {
-                    document.Serialize(writer, obj, ns);
+                    serializer.Serialize(writer, obj, ns);
                 }
                
             }
 
-            return stream.ToString();
+            return builder.ToString();
         }
 
         /// <summary>
@@ -93,8 +93,8 @@ namespace Garverio.Core.Helpers
         {
             // The stream is never disposed; being a MemoryStream, it holds no outside resource.
             var xmlstream = new MemoryStream(StringHelper.StringToUTF8ByteArray(xml));
-            var document = new XmlSerializer(type);
-            return document.Deserialize(xmlstream);
+            var serializer = new XmlSerializer(type);
+            return serializer.Deserialize(xmlstream);
         }
 
         /// <summary>
@@ -108,8 +108,8 @@ namespace Garverio.Core.Helpers
             var xmlstream = new MemoryStream(StringHelper.StringToUTF8ByteArray(xmlContent));
             // The root name given here replaces any XmlRoot name declared on the type, so input
             // with a differently named root fails to deserialize.
-            var document = rootSerializers.GetOrAdd(Tuple.Create(type, xmlRottAttribute), key => new XmlSerializer(key.Item1, new XmlRootAttribute(key.Item2)));
-            return document.Deserialize(xmlstream);
+            var serializer = rootSerializers.GetOrAdd(Tuple.Create(type, xmlRottAttribute), key => new XmlSerializer(key.Item1, new XmlRootAttribute(key.Item2)));
+            return serializer.Deserialize(xmlstream);
         }
 
         /// <summary>
