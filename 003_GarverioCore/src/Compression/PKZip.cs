@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using System.Diagnostics.CodeAnalysis;
 using System.IO;
 using System.IO.Compression;
-using System.Text;
 
 namespace Garverio.Core.Compression
 {
@@ -31,8 +30,6 @@ namespace Garverio.Core.Compression
         /// <returns>Ritorna una stringa di tipo XML</returns>
         public static string ExtractTextContentFromFile(string filename, Stream zipFileStream)
         {
-            StringBuilder ret = new StringBuilder();
-
             using (ZipArchive archive = new ZipArchive(zipFileStream))
             {
                 foreach (ZipArchiveEntry entry in archive.Entries)
@@ -43,9 +40,7 @@ namespace Garverio.Core.Compression
                         {
                             using (StreamReader reader = new StreamReader(bs))
                             {
-                                ret.Append(reader.ReadToEnd());
-
-                                return ret.ToString();
+                                return reader.ReadToEnd();
                             }
                         }
                     }
@@ -68,9 +63,9 @@ namespace Garverio.Core.Compression
             {
                     using (var archive = new ZipArchive(zipStream, ZipArchiveMode.Create, true))
                     {
-                        var readmeEntry = archive.CreateEntry(virtualFilename);
+                        var entry = archive.CreateEntry(virtualFilename);
 
-                        using (var writer = new StreamWriter(readmeEntry.Open()))
+                        using (var writer = new StreamWriter(entry.Open()))
                         {
                             writer.Write(textContent);
                         }

@@ -111,11 +111,11 @@ namespace Garverio.Core.Data
 
                         // Splitting on "GO" is case sensitive and matches it only on a line of its
                         // own. Parts holding only whitespace are still sent to the server.
-                        foreach (string stString in Regex.Split(scriptDefinition, @"^\s*GO\s*$", RegexOptions.Multiline))
+                        foreach (string batch in Regex.Split(scriptDefinition, @"^\s*GO\s*$", RegexOptions.Multiline))
                         {
-                            if (!string.IsNullOrEmpty(stString))
+                            if (!string.IsNullOrEmpty(batch))
                             {
-                                command.CommandText = stString;
+                                command.CommandText = batch;
                                 command.ExecuteNonQuery();
                             }
                         }
@@ -149,14 +149,14 @@ namespace Garverio.Core.Data
                     {
                         scriptDefinition = scriptDefinition.Replace("@DATABASENAME", databaseName);
 
-                        foreach (string stString in Regex.Split(scriptDefinition, @"^\s*GO\s*$", RegexOptions.Multiline))
+                        foreach (string batch in Regex.Split(scriptDefinition, @"^\s*GO\s*$", RegexOptions.Multiline))
                         {
-                            if (!string.IsNullOrEmpty(stString))
+                            if (!string.IsNullOrEmpty(batch))
                             {
                                 // Timeout in seconds for each batch of the create script; the
                                 // default is 30.
                                 command.CommandTimeout = 200;
-                                command.CommandText = stString;
+                                command.CommandText = batch;
                                 command.ExecuteNonQuery();
                             }
                         }
@@ -174,19 +174,17 @@ namespace Garverio.Core.Data
 
                     using (var command = conn.CreateCommand())
                     {
-                        SqlTransaction transaction;
-
-                        transaction = conn.BeginTransaction();
+                        SqlTransaction transaction = conn.BeginTransaction();
 
                         try
                         {
                             command.Transaction = transaction;
 
-                            foreach (string stString in Regex.Split(scriptDefinition, @"^\s*GO\s*$", RegexOptions.Multiline))
+                            foreach (string batch in Regex.Split(scriptDefinition, @"^\s*GO\s*$", RegexOptions.Multiline))
                             {
-                                if (!string.IsNullOrEmpty(stString))
+                                if (!string.IsNullOrEmpty(batch))
                                 {
-                                    command.CommandText = stString;
+                                    command.CommandText = batch;
                                     command.ExecuteNonQuery();
                                 }
                             }

@@ -27,12 +27,10 @@ namespace Garverio.Core.Data
 
         public string GetConnectionString(string databaseName, bool multipleActiveResultSets)
         {
-            string theServer = this.sqlServerName;
-
             var sqlStringBuilder = new SqlConnectionStringBuilder
             {
                 MultipleActiveResultSets = multipleActiveResultSets,
-                DataSource = theServer,
+                DataSource = this.sqlServerName,
                 InitialCatalog = databaseName,
                 IntegratedSecurity = false,
                 PersistSecurityInfo = true,
