@@ -115,7 +115,7 @@ namespace CloudDataRecovery
             var senderGrid = (DataGridView)sender;
             if (senderGrid.Columns[e.ColumnIndex] is DataGridViewButtonColumn && e.RowIndex >= 0)
             {
-                var btnName = (senderGrid.Columns[e.ColumnIndex] as DataGridViewButtonColumn).Name;
+                var btnName = senderGrid.Columns[e.ColumnIndex].Name;
             }
         }
 
@@ -134,7 +134,7 @@ namespace CloudDataRecovery
                 var senderGrid = (DataGridView)sender;
                 if (senderGrid.Columns[e.ColumnIndex] is DataGridViewImageColumn && e.RowIndex >= 0)
                 {
-                    var btnName = (senderGrid.Columns[e.ColumnIndex] as DataGridViewImageColumn).Name;
+                    var btnName = senderGrid.Columns[e.ColumnIndex].Name;
 
                     if (btnName.ToLower() == "update")
                     {
@@ -293,19 +293,19 @@ namespace CloudDataRecovery
 
         private async void checkFBVersion()
         {
-            var localDbModeView = LocalDatabase.Get();
+            var localDbModel = LocalDatabase.Get();
             // The lookup runs only while no major version is stored. Saving both numbers means it
             // is skipped on later starts. With no applications, the license number passed is null.
-            if (localDbModeView.FirebirdConfiguration.FBMajorVersion == null)
+            if (localDbModel.FirebirdConfiguration.FBMajorVersion == null)
             {
                 try
                 {
-                    var asynchResult = await Task.Run(() => GetFBVersion(localDbModeView.Applications.FirstOrDefault()?.LicenseNumber));
+                    var asynchResult = await Task.Run(() => GetFBVersion(localDbModel.Applications.FirstOrDefault()?.LicenseNumber));
                     if (asynchResult.Success)
                     {
-                        localDbModeView.FirebirdConfiguration.FBMajorVersion = ((FirebirdProvider.FBVersion)asynchResult.Data).MajorVersion.ToString();
-                        localDbModeView.FirebirdConfiguration.FBMinorVersion = ((FirebirdProvider.FBVersion)asynchResult.Data).MinorVersion.ToString();
-                        LocalDatabase.Set(localDbModeView);
+                        localDbModel.FirebirdConfiguration.FBMajorVersion = ((FirebirdProvider.FBVersion)asynchResult.Data).MajorVersion.ToString();
+                        localDbModel.FirebirdConfiguration.FBMinorVersion = ((FirebirdProvider.FBVersion)asynchResult.Data).MinorVersion.ToString();
+                        LocalDatabase.Set(localDbModel);
                     }
                 }
                 catch (Exception ex)
