@@ -27,7 +27,7 @@ using Xunit;
 namespace CloudDataRecovery.Tests
 {
     /// <summary>
-    /// 003_GarverioCore, call by call.
+    /// Garverio.Core, call by call.
     /// </summary>
     public class CoreTests
     {
